@@ -27,6 +27,13 @@ public class ProcessEndTests : IDisposable
         return Start(path, "60");
     }
 
+    Process Window(string title)
+    {
+        var p = Start("xmessage", "-title", title, "text");
+        Xdo("search", "--sync", "--name", $"^{title}$");
+        return p;
+    }
+
     void Xdo(params string[] args) => Assert.True(Start("xdotool", args).WaitForExit(10000));
 
     // Presses Return once a message box with that title is shown.
@@ -49,14 +56,15 @@ public class ProcessEndTests : IDisposable
     }
 
     [Fact]
-    public void TwoArguments_EndBothNames()
+    public void TwoArguments_CloseTheTitledWindowAndEndBothNames()
     {
         Process debug = Named("PeJob.vshost"), plain = Named("PeJob"), other = Named("PeOther");
+        Process titled = Window("PeReport"), untitled = Window("PeKeep");
         var clock = Stopwatch.StartNew();
         Assert.True(Ended(Run("PeReport", "PeJob.vshost")));
         Assert.True(clock.ElapsedMilliseconds >= 3000);
-        Assert.True(Ended(debug) && Ended(plain));
-        Assert.False(other.HasExited);
+        Assert.True(Ended(titled) && Ended(debug) && Ended(plain));
+        Assert.False(other.HasExited || untitled.HasExited);
     }
 
     [Fact]
@@ -84,6 +92,7 @@ public class ProcessEndTests : IDisposable
         File.WriteAllText(PendMsg, "1");
         var run = Run("PeNoWindow", "PeNoProcess");
         Answer("^0$");
+        Answer("^FindWindow$");
         Assert.True(Ended(run));
         File.WriteAllText(PendMsg, "1\n");
         Assert.True(Ended(Run("PeNoWindow", "PeNoProcess")));
