@@ -65,7 +65,7 @@ namespace ProcessEnd
 
         public  void KillProgram()
         {
-            Int32 WM_CLOSE = 0x10;
+            UInt32 WM_CLOSE = 0x10;
 
             try
             {
@@ -81,7 +81,7 @@ namespace ProcessEnd
                     if (BMSG) MessageBox.Show("FindWindow=", "FindWindow");
                     // WM_CLOSE only asks the window to close; the target may prompt or refuse,
                     // which is why the process kill follows.
-                    SendMessage(pWindowHandle, (uint)WM_CLOSE, 0, 0);
+                    SendMessage(pWindowHandle, WM_CLOSE, 0, 0);
                 }
                 else
                 {
