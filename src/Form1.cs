@@ -73,10 +73,8 @@ namespace ProcessEnd
                 
                 IntPtr pWindowHandle = FindWindow(null, _winTitle);
 
-                String returnValue = pWindowHandle.ToString();
-
                 // A zero handle means no top-level window with that exact title was found.
-                if (  returnValue != "0")
+                if (pWindowHandle != IntPtr.Zero)
                 {
                     if (BMSG) MessageBox.Show("FindWindow=", "FindWindow");
                     // WM_CLOSE only asks the window to close; the target may prompt or refuse,
