@@ -13,6 +13,9 @@ namespace ProcessEnd
 
         [System.Runtime.InteropServices.DllImport("user32.dll")]
         public static extern IntPtr SendMessage(IntPtr hWnd, UInt32 Msg, Int32 wParam, Int32 lParam);
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        public static extern bool PostMessage(IntPtr hWnd, UInt32 Msg, Int32 wParam, Int32 lParam);
         
         bool BMSG = false;
         String _winTitle = String.Empty;
@@ -51,7 +54,7 @@ namespace ProcessEnd
             if (BMSG) MessageBox.Show(sOut, "0");
             KillProgram();
             // Processes end only after the window close was requested; without a command-line
-            // title, FindWindow gets an empty title and matching windows are unlikely.
+            // title, no window is looked up.
             KillProgram(_killProductName);
             // Process names carry no extension, so stripping ".vshost" also ends the plain build
             // of the same program; for "LawXml.vshost" this kills "LawXml" after the debug host.
@@ -71,15 +74,15 @@ namespace ProcessEnd
             {
                
                 
-                IntPtr pWindowHandle = FindWindow(null, _winTitle);
+                IntPtr pWindowHandle = _winTitle == String.Empty ? IntPtr.Zero : FindWindow(null, _winTitle);
 
-                // A zero handle means no top-level window with that exact title was found.
+                // A zero handle means no title was given or no top-level window with that exact title was found.
                 if (pWindowHandle != IntPtr.Zero)
                 {
                     if (BMSG) MessageBox.Show("FindWindow=", "FindWindow");
                     // WM_CLOSE only asks the window to close; the target may prompt or refuse,
-                    // which is why the process kill follows.
-                    SendMessage(pWindowHandle, WM_CLOSE, 0, 0);
+                    // which is why the process kill follows; posting it waits for neither.
+                    PostMessage(pWindowHandle, WM_CLOSE, 0, 0);
                 }
                 else
                 {

@@ -1,5 +1,5 @@
 /* Stand-in for Windows' user32.dll, for running ProcessEnd under Mono on Linux:
-   FindWindow and SendMessage(WM_CLOSE), the two calls Form1 makes, done on X11. */
+   FindWindow, and PostMessage and SendMessage with WM_CLOSE, the calls Form1 declares, done on X11. */
 #include <stdint.h>
 #include <string.h>
 #include <X11/Xlib.h>
@@ -35,13 +35,11 @@ intptr_t FindWindow(const char *className, const char *windowName)
     return (intptr_t)w;
 }
 
-intptr_t SendMessage(intptr_t hWnd, uint32_t msg, int32_t wParam, int32_t lParam)
+static int post(Display *d, intptr_t hWnd, uint32_t msg)
 {
-    Display *d;
     XEvent e;
 
-    (void)wParam; (void)lParam;
-    if (msg != WM_CLOSE || !(d = XOpenDisplay(NULL))) return 0;
+    if (msg != WM_CLOSE) return 0;
     memset(&e, 0, sizeof e);
     e.xclient.type = ClientMessage;
     e.xclient.window = (Window)hWnd;
@@ -50,6 +48,35 @@ intptr_t SendMessage(intptr_t hWnd, uint32_t msg, int32_t wParam, int32_t lParam
     e.xclient.data.l[0] = XInternAtom(d, "WM_DELETE_WINDOW", False);
     e.xclient.data.l[1] = CurrentTime;
     XSendEvent(d, (Window)hWnd, False, NoEventMask, &e);
+    XFlush(d);
+    return 1;
+}
+
+int PostMessage(intptr_t hWnd, uint32_t msg, int32_t wParam, int32_t lParam)
+{
+    Display *d = XOpenDisplay(NULL);
+    int posted;
+
+    (void)wParam; (void)lParam;
+    if (!d) return 0;
+    posted = post(d, hWnd, msg);
+    XCloseDisplay(d);
+    return posted;
+}
+
+/* Like Windows' SendMessage, returns only once the window has handled the message: for WM_CLOSE,
+   once the window is gone, which one that prompts or hangs may never be. */
+intptr_t SendMessage(intptr_t hWnd, uint32_t msg, int32_t wParam, int32_t lParam)
+{
+    Display *d = XOpenDisplay(NULL);
+    XEvent e;
+
+    (void)wParam; (void)lParam;
+    if (!d) return 0;
+    XSelectInput(d, (Window)hWnd, StructureNotifyMask);
+    if (post(d, hWnd, msg))
+        do XNextEvent(d, &e);
+        while (e.type != DestroyNotify || e.xdestroywindow.window != (Window)hWnd);
     XCloseDisplay(d);
     return 0;
 }

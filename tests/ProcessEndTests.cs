@@ -68,6 +68,15 @@ public class ProcessEndTests : IDisposable
     }
 
     [Fact]
+    public void TwoArguments_AnUnresponsiveWindowDoesNotStopTheKill()
+    {
+        Process job = Named("PeJob"), stuck = Window("PeStuck");
+        Assert.True(Ended(Start("kill", "-STOP", stuck.Id.ToString())));
+        Assert.True(Ended(Run("PeStuck", "PeJob")));
+        Assert.True(Ended(job));
+    }
+
+    [Fact]
     public void TestWord_EndsTheFixedNames()
     {
         Process debug = Named("LawXml.vshost"), plain = Named("LawXml");
